@@ -12,9 +12,12 @@ namespace EvneZo.Erp.Models.Reporting.Reports.Billing
         private TopMarginBand topMarginBand1;
         private DetailBand detailBand1;
         private BottomMarginBand bottomMarginBand1;
+        private DevExpress.XtraReports.Parameters.Parameter DocumentCopy;
+        private DevExpress.XtraReports.Parameters.Parameter ShowQtSum;
 
         public EvneZoBillingReport()
         {
+            InitializeComponent();
         }
 
         public void BoundDataSource(IEnumerable<ReportBillingDocumentHeader> doc, string documentCopy = "", bool showQtSum = false)
@@ -91,6 +94,8 @@ namespace EvneZo.Erp.Models.Reporting.Reports.Billing
             this.topMarginBand1 = new TopMarginBand();
             this.detailBand1 = new DetailBand();
             this.bottomMarginBand1 = new BottomMarginBand();
+            this.DocumentCopy = new DevExpress.XtraReports.Parameters.Parameter();
+            this.ShowQtSum = new DevExpress.XtraReports.Parameters.Parameter();
             ((ISupportInitialize)(this)).BeginInit();
             // 
             // topMarginBand1
@@ -108,12 +113,25 @@ namespace EvneZo.Erp.Models.Reporting.Reports.Billing
             this.bottomMarginBand1.HeightF = 100F;
             this.bottomMarginBand1.Name = "bottomMarginBand1";
             // 
+            // DocumentCopy
+            // 
+            this.DocumentCopy.Name = "DocumentCopy";
+            this.DocumentCopy.Type = typeof(string);
+            // 
+            // ShowQtSum
+            // 
+            this.ShowQtSum.Name = "ShowQtSum";
+            this.ShowQtSum.Type = typeof(bool);
+            // 
             // EvneZoBillingReport
             // 
             this.Bands.AddRange(new Band[] {
                 this.topMarginBand1,
                 this.detailBand1,
                 this.bottomMarginBand1});
+            this.Parameters.AddRange(new DevExpress.XtraReports.Parameters.Parameter[] {
+                this.DocumentCopy,
+                this.ShowQtSum});
             this.Version = "12.2";
             ((ISupportInitialize)(this)).EndInit();
         }

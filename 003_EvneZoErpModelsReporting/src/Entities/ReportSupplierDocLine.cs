@@ -1,0 +1,6 @@
+namespace EvneZo.Erp.Models.Reporting.Entities
+{
+    public class ReportSupplierDocLine
+    {
+    }
+}

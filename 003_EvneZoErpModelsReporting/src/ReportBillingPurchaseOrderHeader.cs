@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+namespace EvneZo.Erp.Models.Reporting
+{
+    public class ReportBillingPurchaseOrderHeader : BillingReportBase
+    {
+        public IEnumerable<ReportBillingPurchaseOrderLines> Lines { get; set; }
+
+        public IEnumerable<ReportBillingPurchaseOrderTaxes> Taxes { get; set; }
+    }
+}
