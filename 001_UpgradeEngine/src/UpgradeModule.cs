@@ -129,6 +129,7 @@ namespace UpgradeEngine
                 // A cancelled upgrade is reported and swallowed, so the caller returns normally;
                 // every other upgrade error is reported and rethrown.
                 if (ex.Error == DbUpgradeError.Cancelled) {
+                    _cancelled = false;
                     NotifyProgress(DbUpgradeProgressEventArgs.Cancelled());
                 }
                 else {
