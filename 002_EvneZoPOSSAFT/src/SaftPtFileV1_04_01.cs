@@ -55,15 +55,14 @@ namespace EvneZo.POS.SAFT
 
             this.AddInfo("Start Saft file: " + fileName);
 
-            // The initializer runs Header, then MasterFiles, then SourceDocuments, in that order.
-            // Invoice lines read MasterFiles.Product from this.auditFile, but the field is
-            // assigned only after the whole initializer has finished.
+            // The initializer runs Header, then MasterFiles. Invoice lines read MasterFiles.Product
+            // from this.auditFile, so SourceDocuments are read once the field holds the file.
             this.auditFile = new AuditFile()
             {
                 Header = this.GetHeaderAsync(),
-                MasterFiles = this.GetMasterFilesAsync(),
-                SourceDocuments = this.GetSourceDocumentsAsync()
+                MasterFiles = this.GetMasterFilesAsync()
             };
+            this.auditFile.SourceDocuments = this.GetSourceDocumentsAsync();
 
             this.AddInfo("audit file created");
 
@@ -469,15 +468,14 @@ namespace EvneZo.POS.SAFT
         {
             Tax requestedTax = null;
             // Tax id 0 means the entry coded "NS" with a value of 0. Any other id must match TaxId
-            // exactly. First() throws if there is no match, so a null result is never reached from
-            // here.
+            // exactly. With no match the result is null, which the callers report.
             if (taxId == 0)
             {
-                requestedTax = this.taxes.Where(c => c.TaxCode == "NS" && c.Item == 0).First().GetTax();
+                requestedTax = this.taxes.Where(c => c.TaxCode == "NS" && c.Item == 0).FirstOrDefault()?.GetTax();
             }
             else
             {
-                requestedTax = this.taxes.Where(c => c.TaxId == taxId).First().GetTax();
+                requestedTax = this.taxes.Where(c => c.TaxId == taxId).FirstOrDefault()?.GetTax();
             }
 
             return requestedTax;
