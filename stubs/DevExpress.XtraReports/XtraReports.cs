@@ -37,7 +37,7 @@ namespace DevExpress.XtraReports.UI
     {
         public string Name { get; set; }
         public bool Visible { get; set; } = true;
-        public XRControlCollection Controls { get; } = new XRControlCollection();
+        public Collection<XRControl> Controls { get; } = new Collection<XRControl>();
 
         /// <summary>
         /// Looks through the child controls, and with recursive through theirs too; null when none
@@ -55,11 +55,6 @@ namespace DevExpress.XtraReports.UI
             }
             return null;
         }
-    }
-
-    public class XRControlCollection : Collection<XRControl>
-    {
-        public XRControl this[string name] => this.FirstOrDefault(c => c.Name == name);
     }
 
     public class Band : XRControl
