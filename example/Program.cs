@@ -71,7 +71,10 @@ namespace EvneZo.Example
                 else if (args[i] == "--comment")
                     comment = args[++i];
                 else
-                    devices[int.Parse(args[i].Split('=', 2)[0])] = args[i].Split('=', 2)[1];
+                {
+                    string[] device = args[i].Split('=', 2);
+                    devices[int.Parse(device[0])] = device[1];
+                }
             }
             if (devices.Count == 0)
                 throw new FormatException();
