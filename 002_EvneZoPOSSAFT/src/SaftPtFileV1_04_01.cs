@@ -180,8 +180,8 @@ namespace EvneZo.POS.SAFT
             documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.NC));
 
             // A null section is left out of the XML entirely, rather than written with zero
-            // entries.
-            if (documents.Count == 0)
+            // entries. After an error nothing is written, so the section is not totalled either.
+            if (documents.Count == 0 || this.ErrorFound)
             {
                 return null;
             }
@@ -274,7 +274,7 @@ namespace EvneZo.POS.SAFT
 
             documents.AddRange(this.GetSourceDocumentsPaymentsDocumentAsync());
 
-            if (documents.Count == 0)
+            if (documents.Count == 0 || this.ErrorFound)
             {
                 return null;
             }

@@ -86,7 +86,7 @@ namespace EvneZo.Tests.Saft
         [Fact]
         public void ADataFaultWritesNothingAndReturnsTheErrors()
         {
-            db.Run("UPDATE DocumentLine SET VatsHistoryId = 99 WHERE DocumentId = 2;");
+            db.Run("UPDATE DocumentLine SET VatsHistoryId = 99 WHERE DocumentId = 1;");
 
             string result = db.Saft(March1, March31).GenerateSaftPtFile(false, null, db.Home, "500000000");
 
