@@ -167,7 +167,8 @@ namespace UpgradeEngine
                 connection.Open();
                 // Runs only after the schema check passed, rewriting the file to drop free pages
                 // left by the upgrade.
-                new SQLiteCommand("VACUUM;", connection).ExecuteNonQuery();
+                using (SQLiteCommand command = new SQLiteCommand("VACUUM;", connection))
+                    command.ExecuteNonQuery();
             }
         }
 		
@@ -175,8 +176,9 @@ namespace UpgradeEngine
         {
             DbUpgradeProgress?.Invoke(this, e);
 			// Cancellation takes effect only here, after subscribers have run, so an upgrade stops
-			// at its next progress report rather than immediately.
-			if (_cancelled) {
+			// at its next progress report rather than immediately. The final report (Done, Failed
+			// or Cancelled) comes once the upgrade is no longer busy and never throws.
+			if (_busy && _cancelled) {
 				throw DbUpgradeException.Cancelled();
 			}
         }

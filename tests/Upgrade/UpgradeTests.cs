@@ -108,10 +108,14 @@ CREATE UNIQUE INDEX IX_Invoice ON Invoice (DeviceId, Id DESC);";
             Assert.False(manager.IsBusy);
         }
 
-        [Fact]
-        public void AnUpgradeThatCannotBeDoneReportsFailedAndLeavesTheDatabase()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AnUpgradeThatCannotBeDoneReportsFailedAndLeavesTheDatabase(bool cancelOnFailed)
         {
             Run(Start + "INSERT INTO Customer VALUES (1, 'Ana');");
+            // A cancel made while the failure is reported does not replace the error.
+            manager.DbUpgradeProgress += (sender, e) => { if (cancelOnFailed && e.State == DbUpgradeState.Failed) manager.Cancel(); };
 
             var ex = Assert.Throws<DbUpgradeException>(() => manager.UpgradeDB(db, null,
                 DbSchema.Parse("CREATE TABLE Customer (Id INTEGER PRIMARY KEY, Code TEXT NOT NULL, Name TEXT);")));
