@@ -72,7 +72,7 @@ namespace EvneZo.POS.SAFT
                 // This reader has no validation handler, so the first schema error during Load is
                 // thrown and lands in the catch below. Only a document that loads cleanly reaches
                 // doc.Validate.
-                XmlReader xmlreader = XmlReader.Create(auditFile, settings);
+                using XmlReader xmlreader = XmlReader.Create(auditFile, settings);
 
                 XmlDocument doc = new XmlDocument();
                 doc.Load(xmlreader);

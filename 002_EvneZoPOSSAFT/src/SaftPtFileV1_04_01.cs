@@ -203,7 +203,7 @@ namespace EvneZo.POS.SAFT
 
             if (this.ErrorFound)
             {
-                return documents.ToArray();
+                return documents?.ToArray() ?? Array.Empty<SourceDocumentsSalesInvoicesInvoice>();
             }
 
             if (documents != null && documents.Any())
@@ -292,7 +292,7 @@ namespace EvneZo.POS.SAFT
 
             if (this.ErrorFound)
             {
-                return documents.ToArray();
+                return documents?.ToArray() ?? Array.Empty<SourceDocumentsPaymentsPayment>();
             }
 
             if (documents != null && documents.Any())
@@ -484,7 +484,7 @@ namespace EvneZo.POS.SAFT
         private void ValidateSaftHash(AuditFile auditFile)
         {
             // One SHA1 instance is shared by every verification in this pass.
-            object hasher = SHA1.Create();
+            using (SHA1 hasher = SHA1.Create())
             using (RSACryptoServiceProvider rsaCryptokey = new RSACryptoServiceProvider(1024))
             {
                 // Only the public part of the key is loaded, which is enough to verify signatures

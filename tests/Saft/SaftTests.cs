@@ -46,6 +46,7 @@ namespace EvneZo.Tests.Saft
             Assert.Equal("Ana Silva", customer.Element(Ns + "CompanyName").Value);
             Assert.Equal("123456789", customer.Element(Ns + "CustomerTaxID").Value);
             Assert.Equal(new[] { "NOR", "NS" }, master.Descendants(Ns + "TaxCode").Select(e => e.Value));
+            Assert.Equal(new[] { "Taxa normal", "Isento de IVA" }, master.Descendants(Ns + "TaxTableEntry").Select(e => e.Element(Ns + "Description").Value));
             Assert.Equal("Cafe", Assert.Single(master.Elements(Ns + "Product")).Element(Ns + "ProductDescription").Value);
             XElement sales = file.Descendants(Ns + "SalesInvoices").Single();
             Assert.Equal(new[] { "FT A/1", "FT A/2", "FT A/3" }, sales.Descendants(Ns + "InvoiceNo").Select(e => e.Value));
@@ -83,10 +84,15 @@ namespace EvneZo.Tests.Saft
             Assert.DoesNotContain("FT A/1", errors);
         }
 
-        [Fact]
-        public void ADataFaultWritesNothingAndReturnsTheErrors()
+        [Theory]
+        [InlineData(1)]
+        [InlineData(4)]
+        public void ADataFaultWritesNothingAndReturnsTheErrors(int documentId)
         {
-            db.Run("UPDATE DocumentLine SET VatsHistoryId = 99 WHERE DocumentId = 1;");
+            // Receipt lines are taxed under the cash VAT schema; a second receipt follows RC A/1.
+            db.Run("UPDATE Organization SET CashVatSchema = 1;");
+            db.Invoice(5, 12, 2, "2023-03-14 10:00:00", 1, 10);
+            db.Run("UPDATE DocumentLine SET VatsHistoryId = 99 WHERE DocumentId = " + documentId + ";");
 
             string result = db.Saft(March1, March31).GenerateSaftPtFile(false, null, db.Home, "500000000");
 
@@ -142,6 +148,11 @@ namespace EvneZo.Tests.Saft
             service.SaftGetHeaderV4(March1, March31);
             var company = service.SaftGetHeaderAddressV4();
             Assert.Equal(new[] { "Lisboa", "Lisboa", "1000-100", "Rua Augusta" }, new[] { company.City, company.Region, company.PostalCode, company.StreetName });
+
+            db.Run("INSERT INTO ZipCode (Id, Code) VALUES (1, '0000'); UPDATE Address SET ZipCodeId = 1;");
+            Assert.Equal("Desconhecido", service.SaftGetHeaderV4(March1, March31).CompanyAddress.AddressDetail);
+            db.Run("UPDATE Address SET ZipCodeId = NULL;");
+            Assert.Null(service.SaftGetHeaderV4(March1, March31).CompanyAddress);
         }
 
         [Fact]

@@ -256,7 +256,7 @@ WHERE l.Quantity > 0
                     {
                         TaxType = tax.Code == "NS" ? SaftV4.TaxType.NS : SaftV4.TaxType.IVA,
                         TaxId = taxHistory.Id,
-                        Description = string.IsNullOrEmpty(taxHistory.ExemptionDetails) ? "Isento de IVA" : tax.Description,
+                        Description = !string.IsNullOrEmpty(taxHistory.ExemptionDetails) ? "Isento de IVA" : tax.Description,
                         Item = taxHistory.Tax,
                         TaxCode = tax.Code,
                         TaxCountryRegion = region != null ? region.Region : "PT",
@@ -607,9 +607,9 @@ WHERE dh.Number > 0
                 data.Website = organization.Contact.Website;
             }
 
-            // Address is loaded by GetOrganization only when AddressId is positive, so without one
-            // the header has no CompanyAddress.
-            if (organization.Address != null)
+            // Address is loaded by GetOrganization only when AddressId is positive, so without one,
+            // or without its zip code, the header has no CompanyAddress.
+            if (organization.Address != null && organization.Address.ZipCode != null)
                 data.CompanyAddress = this.SaftBaseGetHeaderAddressV4(organization.Address);
 
             return data;
@@ -679,7 +679,7 @@ WHERE dh.Number > 0
                 AddressDetail = addressDetail.Substring(0, Math.Min(210, addressDetail.Length)),
                 BuildingNumber = address.BuildingNumber,
                 PostalCode = string.Format("{0}-{1}", address.ZipCode.Code, address.ZipCode.ZipCodeExtension),
-                StreetName = address.ZipCode.DetailAddress.Substring(0, Math.Min(200, address.ZipCode.DetailAddress.Length)),
+                StreetName = address.ZipCode.DetailAddress?.Substring(0, Math.Min(200, address.ZipCode.DetailAddress.Length)),
                 City = address.ZipCode.County != null ? address.ZipCode.County.Name : "Desconhecido",
                 Region = address.ZipCode.District != null ? address.ZipCode.District.Name : "Desconhecido",
                 Country = "PT"
