@@ -59,10 +59,10 @@ namespace EvneZo.POS.SAFT
             // from this.auditFile, so SourceDocuments are read once the field holds the file.
             this.auditFile = new AuditFile()
             {
-                Header = this.GetHeaderAsync(),
-                MasterFiles = this.GetMasterFilesAsync()
+                Header = this.GetHeader(),
+                MasterFiles = this.GetMasterFiles()
             };
-            this.auditFile.SourceDocuments = this.GetSourceDocumentsAsync();
+            this.auditFile.SourceDocuments = this.GetSourceDocuments();
 
             this.AddInfo("audit file created");
 
@@ -109,48 +109,48 @@ namespace EvneZo.POS.SAFT
             return this.ValidationsErrors.ToString();
         }
 
-        private Header GetHeaderAsync()
+        private Header GetHeader()
         {
             return this.dataService.SaftGetHeaderV4(this.beginDate, this.endDate);
         }
 
-        private AuditFileMasterFiles GetMasterFilesAsync()
+        private AuditFileMasterFiles GetMasterFiles()
         {
             return new AuditFileMasterFiles()
             {
-                TaxTable = this.GetTaxTableAsync(),
-                Customer = this.GetCustomerAsync(),
-                Product = this.GetProductAsync()
+                TaxTable = this.GetTaxTable(),
+                Customer = this.GetCustomer(),
+                Product = this.GetProduct()
             };
         }
 
-        private SourceDocuments GetSourceDocumentsAsync()
+        private SourceDocuments GetSourceDocuments()
         {
             SourceDocuments completeDocuments = new SourceDocuments();
             if (!this.ErrorFound)
             {
-                completeDocuments.SalesInvoices = this.GetSourceDocumentsSalesInvoicesAsync();
+                completeDocuments.SalesInvoices = this.GetSourceDocumentsSalesInvoices();
             }
 
             if (!this.ErrorFound)
             {
-                completeDocuments.Payments = this.GetSourceDocumentsPaymentsAsync();
+                completeDocuments.Payments = this.GetSourceDocumentsPayments();
             }
 
             return completeDocuments;
         }
 
-        private Customer[] GetCustomerAsync()
+        private Customer[] GetCustomer()
         {
             return this.dataService.SaftGetCustomersV4(this.beginDate, this.endDate);
         }
 
-        private Product[] GetProductAsync()
+        private Product[] GetProduct()
         {
             return this.dataService.SaftGetProductsV4(this.beginDate, this.endDate);
         }
 
-        private TaxTableEntry[] GetTaxTableAsync()
+        private TaxTableEntry[] GetTaxTable()
         {
             // The tax table is loaded once and cached. GetTax reads this.taxes and relies on
             // MasterFiles having been built before any source documents.
@@ -161,23 +161,23 @@ namespace EvneZo.POS.SAFT
             return this.taxes;
         }
 
-        private SourceDocumentsSalesInvoices GetSourceDocumentsSalesInvoicesAsync()
+        private SourceDocumentsSalesInvoices GetSourceDocumentsSalesInvoices()
         {
             SourceDocumentsSalesInvoices salesInvoices = new SourceDocumentsSalesInvoices();
             List<SourceDocumentsSalesInvoicesInvoice> documents = new List<SourceDocumentsSalesInvoicesInvoice>();
 
             // Totals for every invoice type are loaded in one call here, then matched to each
             // document by Id and DeviceId.
-            this.LoadDocumentTotalsAsync();
+            this.LoadDocumentTotals();
 
             // Types are appended in a fixed order, FT, FR, FS, ND, NC. The hash check compares
             // each entry only with the one just before it, so documents of one type must stay
             // together and in number order.
-            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.FT));
-            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.FR));
-            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.FS));
-            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.ND));
-            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType.NC));
+            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoice(InvoiceType.FT));
+            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoice(InvoiceType.FR));
+            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoice(InvoiceType.FS));
+            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoice(InvoiceType.ND));
+            documents.AddRange(this.GetSourceDocumentsSalesInvoicesInvoice(InvoiceType.NC));
 
             // A null section is left out of the XML entirely, rather than written with zero
             // entries. After an error nothing is written, so the section is not totalled either.
@@ -195,11 +195,11 @@ namespace EvneZo.POS.SAFT
             return salesInvoices;
         }
 
-        private IEnumerable<SourceDocumentsSalesInvoicesInvoice> GetSourceDocumentsSalesInvoicesInvoiceAsync(InvoiceType invoiceType)
+        private IEnumerable<SourceDocumentsSalesInvoicesInvoice> GetSourceDocumentsSalesInvoicesInvoice(InvoiceType invoiceType)
         {
             // The data service returning null marks an error. An empty result is allowed and
             // simply adds no documents.
-            IEnumerable<SourceDocumentsSalesInvoicesInvoice> documents = this.LoadInvoicesAsync(invoiceType);
+            IEnumerable<SourceDocumentsSalesInvoicesInvoice> documents = this.LoadInvoices(invoiceType);
 
             if (this.ErrorFound)
             {
@@ -210,7 +210,7 @@ namespace EvneZo.POS.SAFT
             {
                 // Lines are fetched once per type for the whole period. If there are documents but
                 // no lines, that is treated as an error.
-                IEnumerable<SourceDocumentsSalesInvoicesInvoiceLine> documentLines = this.LoadInvoicesLinesAsync(invoiceType);
+                IEnumerable<SourceDocumentsSalesInvoicesInvoiceLine> documentLines = this.LoadInvoicesLines(invoiceType);
 
                 foreach (SourceDocumentsSalesInvoicesInvoice document in documents)
                 {
@@ -265,14 +265,14 @@ namespace EvneZo.POS.SAFT
             return documents.ToArray();
         }
 
-        private SourceDocumentsPayments GetSourceDocumentsPaymentsAsync()
+        private SourceDocumentsPayments GetSourceDocumentsPayments()
         {
             SourceDocumentsPayments payments = new SourceDocumentsPayments();
             List<SourceDocumentsPaymentsPayment> documents = new List<SourceDocumentsPaymentsPayment>();
 
-            this.LoadPaymentTotalsAsync();
+            this.LoadPaymentTotals();
 
-            documents.AddRange(this.GetSourceDocumentsPaymentsDocumentAsync());
+            documents.AddRange(this.GetSourceDocumentsPaymentsDocument());
 
             if (documents.Count == 0 || this.ErrorFound)
             {
@@ -286,9 +286,9 @@ namespace EvneZo.POS.SAFT
             return payments;
         }
 
-        private IEnumerable<SourceDocumentsPaymentsPayment> GetSourceDocumentsPaymentsDocumentAsync()
+        private IEnumerable<SourceDocumentsPaymentsPayment> GetSourceDocumentsPaymentsDocument()
         {
-            IEnumerable<SourceDocumentsPaymentsPayment> documents = this.LoadPaymentsAsync();
+            IEnumerable<SourceDocumentsPaymentsPayment> documents = this.LoadPayments();
 
             if (this.ErrorFound)
             {
@@ -297,7 +297,7 @@ namespace EvneZo.POS.SAFT
 
             if (documents != null && documents.Any())
             {
-                IEnumerable<SourceDocumentsPaymentsPaymentLine> documentLines = this.LoadPaymentsLinesAsync();
+                IEnumerable<SourceDocumentsPaymentsPaymentLine> documentLines = this.LoadPaymentsLines();
 
                 foreach (SourceDocumentsPaymentsPayment document in documents)
                 {
@@ -342,7 +342,7 @@ namespace EvneZo.POS.SAFT
             return documents.ToArray();
         }
 
-        private IEnumerable<SourceDocumentsSalesInvoicesInvoice> LoadInvoicesAsync(InvoiceType invoiceType)
+        private IEnumerable<SourceDocumentsSalesInvoicesInvoice> LoadInvoices(InvoiceType invoiceType)
         {
             IEnumerable<SourceDocumentsSalesInvoicesInvoice> result = this.dataService.SaftGetSourceDocumentsSalesInvoicesInvoiceV4(invoiceType, this.beginDate, this.endDate);
 
@@ -355,7 +355,7 @@ namespace EvneZo.POS.SAFT
             return result;
         }
 
-        private IEnumerable<SourceDocumentsSalesInvoicesInvoiceLine> LoadInvoicesLinesAsync(InvoiceType invoiceType)
+        private IEnumerable<SourceDocumentsSalesInvoicesInvoiceLine> LoadInvoicesLines(InvoiceType invoiceType)
         {
             IEnumerable<SourceDocumentsSalesInvoicesInvoiceLine> result = this.dataService.SaftGetSourceDocumentsSalesInvoicesInvoiceLineV4(invoiceType, this.beginDate, this.endDate);
 
@@ -370,7 +370,7 @@ namespace EvneZo.POS.SAFT
             return result;
         }
 
-        private void LoadDocumentTotalsAsync()
+        private void LoadDocumentTotals()
         {
             // Totals are cached for the instance. A null result from the service is reported on
             // every call.
@@ -386,7 +386,7 @@ namespace EvneZo.POS.SAFT
             }
         }
 
-        private void LoadPaymentTotalsAsync()
+        private void LoadPaymentTotals()
         {
             if (this.paymentTotals == null)
             {
@@ -400,7 +400,7 @@ namespace EvneZo.POS.SAFT
             }
         }
 
-        private IEnumerable<SourceDocumentsPaymentsPaymentLine> LoadPaymentsLinesAsync()
+        private IEnumerable<SourceDocumentsPaymentsPaymentLine> LoadPaymentsLines()
         {
             IEnumerable<SourceDocumentsPaymentsPaymentLine> result = this.dataService.SaftGetSourceDocumentsPaymentsPaymentLineV4(this.beginDate, this.endDate);
 
@@ -413,7 +413,7 @@ namespace EvneZo.POS.SAFT
             return result;
         }
 
-        private IEnumerable<SourceDocumentsPaymentsPayment> LoadPaymentsAsync()
+        private IEnumerable<SourceDocumentsPaymentsPayment> LoadPayments()
         {
             IEnumerable<SourceDocumentsPaymentsPayment> result = this.dataService.SaftGetSourceDocumentsPaymentsPaymentV4(this.beginDate, this.endDate);
 
@@ -453,7 +453,7 @@ namespace EvneZo.POS.SAFT
 
             // The payment form of the tax always gives a percentage, reusing the same code,
             // region, value and type as the invoice tax.
-            PaymentTax result = new PaymentTax()
+            return new PaymentTax()
             {
                 TaxCode = requestedTax.TaxCode,
                 TaxCountryRegion = requestedTax.TaxCountryRegion,
@@ -461,7 +461,6 @@ namespace EvneZo.POS.SAFT
                 ItemElementName = ItemChoiceType.TaxPercentage,
                 TaxType = requestedTax.TaxType
             };
-            return result;
         }
 
         private Tax GetTax(int taxId)
@@ -522,7 +521,7 @@ namespace EvneZo.POS.SAFT
                             // which chains each signature to the one before it.
                             this.BuildHash(toHash, invoice.InvoiceDate, invoice.SystemEntryDate, invoice.InvoiceNo, invoice.DocumentTotals.GrossTotal, toHashCurrent ? auditFile.SourceDocuments.SalesInvoices.Invoice[i - 1].Hash : "");
 
-                            this.IsHashValidAsync(toHash.ToString(), invoice.Hash, rsaCryptokey, hasher, invoice.InvoiceNo);
+                            this.IsHashValid(toHash.ToString(), invoice.Hash, rsaCryptokey, hasher, invoice.InvoiceNo);
                         }
                     }
                 }
@@ -545,7 +544,7 @@ namespace EvneZo.POS.SAFT
                         {
                             this.BuildHash(toHash, moveStock.DocumentDate, moveStock.SystemEntryDate, moveStock.DocumentNo, moveStock.DocumentTotals.GrossTotal, toHashCurrent ? auditFile.SourceDocuments.MovementOfGoods.StockMovement[i - 1].Hash : "");
 
-                            this.IsHashValidAsync(toHash.ToString(), moveStock.Hash, rsaCryptokey, hasher, moveStock.DocumentNo);
+                            this.IsHashValid(toHash.ToString(), moveStock.Hash, rsaCryptokey, hasher, moveStock.DocumentNo);
                         }
                     }
                 }
@@ -568,7 +567,7 @@ namespace EvneZo.POS.SAFT
                         {
                             this.BuildHash(toHash, workDocument.WorkDate, workDocument.SystemEntryDate, workDocument.DocumentNumber, workDocument.DocumentTotals.GrossTotal, toHashCurrent ? auditFile.SourceDocuments.WorkingDocuments.WorkDocument[i - 1].Hash : "");
 
-                            this.IsHashValidAsync(toHash.ToString(), workDocument.Hash, rsaCryptokey, hasher, workDocument.DocumentNumber);
+                            this.IsHashValid(toHash.ToString(), workDocument.Hash, rsaCryptokey, hasher, workDocument.DocumentNumber);
                         }
                     }
                 }
@@ -598,7 +597,7 @@ namespace EvneZo.POS.SAFT
             toHash.AppendFormat("{0};{1};{2};{3};{4}", documentDate.ToString("yyyy-MM-dd"), systemEntryDate.ToString("yyyy-MM-ddTHH:mm:ss"), documentNo, documentTotal.ToString("0.00", CultureInfo.InvariantCulture), hashAnterior);
         }
 
-        private bool IsHashValidAsync(string generatedHash, string fileHash, RSACryptoServiceProvider rsaCryptokey, object hasher, string documentNo)
+        private bool IsHashValid(string generatedHash, string fileHash, RSACryptoServiceProvider rsaCryptokey, object hasher, string documentNo)
         {
             // The message is signed as UTF-8 bytes. The Hash field holds the Base64 form of the
             // RSA signature.
