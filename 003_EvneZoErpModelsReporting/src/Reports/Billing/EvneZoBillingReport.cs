@@ -55,7 +55,7 @@ namespace EvneZo.Erp.Models.Reporting.Reports.Billing
                 var documentTaxes = (XRSubreport)FindControl("documentTaxes", true);
 
                 if (documentTaxes != null)
-                    ((XtraReport)documentTaxes.ReportSource).DataSource = this.DataSource;
+                    documentTaxes.ReportSource.DataSource = this.DataSource;
             }
         }
 
@@ -74,7 +74,7 @@ namespace EvneZo.Erp.Models.Reporting.Reports.Billing
             var documentTaxes = (XRSubreport)FindControl("documentTaxes", true);
 
             if (documentTaxes != null)
-                ((XtraReport)documentTaxes.ReportSource).DataSource = this.DataSource;
+                documentTaxes.ReportSource.DataSource = this.DataSource;
         }
 
         public void BoundDataSource(IEnumerable<ReportBillingPurchaseOrderHeader> doc, string documentCopy = "", bool showQtSum = false)
