@@ -29,11 +29,12 @@ namespace UpgradeEngine {
             using (var connection = new SQLiteConnection(ConnectionString(dbPath))) {
                 connection.Open();
                 // SQLite's own tables and the indexes it makes for UNIQUE and PRIMARY KEY are left out.
-                var command = new SQLiteCommand("SELECT sql FROM sqlite_master WHERE substr(name, 1, 7) <> @prefix AND sql IS NOT NULL;", connection);
-                command.Parameters.AddWithValue("@prefix", "sqlite_");
-                using (SQLiteDataReader reader = command.ExecuteReader()) {
-                    while (reader.Read()) {
-                        sql.Append(reader.GetString(0)).Append(";\n");
+                using (var command = new SQLiteCommand("SELECT sql FROM sqlite_master WHERE substr(name, 1, 7) <> @prefix AND sql IS NOT NULL;", connection)) {
+                    command.Parameters.AddWithValue("@prefix", "sqlite_");
+                    using (SQLiteDataReader reader = command.ExecuteReader()) {
+                        while (reader.Read()) {
+                            sql.Append(reader.GetString(0)).Append(";\n");
+                        }
                     }
                 }
             }
